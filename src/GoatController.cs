@@ -25,6 +25,7 @@ public class GoatController : MonoBehaviour
 	
 	static GoatController sharedInstance = null;
 	GoatState state;
+	GoatState stateBefore;
 	Vector3 velocity;
 	
 	public GoatState State
@@ -65,12 +66,12 @@ public class GoatController : MonoBehaviour
 	
 	public void Jump()
 	{
-		StartCoroutine(TimedStates(GoatState.kGoatStateJumping, state));
+		StartCoroutine(TimedStates(GoatState.kGoatStateJumping, StateBefore()));
 	}
 	
 	public void Attack()
 	{
-		StartCoroutine(TimedStates(GoatState.kGoatStateAttacking, state));
+		StartCoroutine(TimedStates(GoatState.kGoatStateAttacking, StateBefore()));
 	}
 	
 	public void Explode()
@@ -83,6 +84,15 @@ public class GoatController : MonoBehaviour
 	{
 		velocity = Vector3.zero;
 		StartCoroutine(TimedStates(GoatState.kGoatStateDying, GoatState.kGoatStateDeath));
+	}
+	
+	// What a jump or an attack goes back to: the state before, passing over a jump, an attack or an
+	// explosion that it cuts short, which would otherwise never end.
+	GoatState StateBefore()
+	{
+		if(state < GoatState.kGoatStateJumping || state > GoatState.kGoatStateExplodingDown)
+			stateBefore = state;
+		return stateBefore;
 	}
 	
 	void Move(GoatState moveState, Vector2 value, float speed)

@@ -237,6 +237,11 @@ public class GameTests
 		goat.Jump();
 		Program.Wait(1);
 		Assert.Equal(kGoatStateWalking, goat.State);
+		goat.Jump();
+		Program.Wait(0.5f);
+		goat.Attack();
+		Program.Wait(1);
+		Assert.Equal(kGoatStateWalking, goat.State);
 		goat.Explode();
 		Program.Wait(1);
 		Assert.Equal(kGoatStateExplodingDown, goat.State);
