@@ -63,7 +63,7 @@ namespace UnityEngine
 			get
 			{
 				foreach(GameObject obj in Engine.objects)
-					if(obj && obj.activeSelf && obj.tag == "MainCamera" && obj.GetComponent<Camera>())
+					if(obj && obj.activeSelf && obj.tag == "MainCamera")
 						return obj.GetComponent<Camera>();
 				return null;
 			}
@@ -273,7 +273,6 @@ namespace UnityEngine
 					routines.Remove(routine);
 				else if(routines.Contains(routine) && clock >= routine.resumeAt)
 					Step(routine);
-			Input.keysDown = new KeyCode[0];
 		}
 
 		// Destroys every object, as loading a new scene does.
