@@ -30,6 +30,7 @@ public class GameController : MonoBehaviour
 	int score;
 	int maxBombCount;
 	private bool canPlaceBomb;
+	bool isTimeUp;
 	[HideInInspector]
 	public bool createNewTrain;
 	
@@ -275,6 +276,10 @@ public class GameController : MonoBehaviour
 		} else  if(!msgLabel.gameObject.activeSelf) {
    			msgLabel.text = "Time is up, Please Restart"; 
    			msgLabel.gameObject.SetActive(true); 
+			// A time message shown after the round brings the label back, but the round ends once.
+			if(isTimeUp)
+				return;
+			isTimeUp = true;
    			GoatController.SharedController().CreateRagdoll();
 			if(Controller.SharedController()) 
 			{
@@ -468,7 +473,7 @@ public class GameController : MonoBehaviour
 	 	explosionEffect.SetActive(true);
 	 				
 		// The effect stays 3 s, while the exploded object is destroyed after 1 s.
-		StartCoroutine(RemoveExplosion(3.0f));
+		StartCoroutine("RemoveExplosion", 3.0f);
 		StartCoroutine(RemoveExplosive(obj, 1.0f));
 	}
 	

@@ -134,7 +134,7 @@ namespace UnityEngine
 
 		public void StartCoroutine(IEnumerator routine) { Engine.StartRoutine(this, routine, null); }
 
-		public void StartCoroutine(string methodName) { Engine.StartRoutine(this, (IEnumerator)Call(methodName), methodName); }
+		public void StartCoroutine(string methodName, params object[] args) { Engine.StartRoutine(this, (IEnumerator)Call(methodName, args), methodName); }
 
 		// As in Unity, this stops only the routines started by name.
 		public void StopCoroutine(string methodName) { Engine.StopRoutines(this, methodName); }
