@@ -200,7 +200,7 @@ public class GameController : MonoBehaviour
 		msgLabel.gameObject.SetActive(true);
 		// Each call starts its own 1 s hide, so an older pending hide can remove a newer message
 		// early.
-		StartCoroutine(HideLoadingLabel());
+		StartCoroutine(HideMsgLabel());
 	}
 	
 	// ----------------------------------------------
@@ -215,16 +215,15 @@ public class GameController : MonoBehaviour
 		msgLabel.text = "Time Reduced";
 		msgLabel.gameObject.SetActive(false);
 		msgLabel.gameObject.SetActive(true);
-		StartCoroutine(HideLoadingLabel());
+		StartCoroutine(HideMsgLabel());
 		SoundManager.SharedController().PlayTimeIncrementSound();
 	}
 	
 	// ----------------------------------------------
-	// HideLoadingLabel
+	// HideMsgLabel
 	// ----------------------------------------------
-	IEnumerator HideLoadingLabel()
+	IEnumerator HideMsgLabel()
 	{
-		// Hides the message label, not the loading label, after 1 s.
 		yield return new WaitForSeconds(1.0f);
 		msgLabel.gameObject.SetActive(false);
 	}
