@@ -230,8 +230,7 @@ public class GameController : MonoBehaviour
 	
 	IEnumerator RemoveLoadingLabel() 
 	{	
-		float waitTime = 7.0f;
-		yield return new WaitForSeconds(waitTime);
+		yield return new WaitForSeconds(7.0f);
 		
 		if(loadingLabel.gameObject.activeSelf) 
 		{
